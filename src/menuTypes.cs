@@ -1,0 +1,7 @@
+public enum menuTypes
+{
+	main,
+	color,
+	wall,
+	mode,
+}

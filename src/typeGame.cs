@@ -1,0 +1,7 @@
+public enum typeGame
+{
+	water,
+	sand,
+	wall,
+	delete,
+}
