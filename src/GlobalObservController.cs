@@ -107,6 +107,25 @@ public class GlobalObservController : MonoBehaviour {
         cwall[0].ssI.SetSP(true);
     }
 
+    public void InitializeCallColor(RectTransform mainTransform){
+        List<GlobalStats.callToPopUp> ccolor = ClassCallsList.FirstOrDefault(t=>t.thisType == GlobalStats.classificationEventsPopUp.selectColorPP).callsList;
+        foreach(GlobalStats.callToPopUp a in ccolor){
+            // One prefab instance per colour entry; a tap marks it alone and colours what is drawn next.
+            a.Initialize(GameObject.Instantiate(callColorPrefab, (Transform) mainTransform), GlobalStats.classificationEventsPopUp.selectColorPP);
+            GlobalStats.callToPopUp dCall=a;
+            a.ActualBtn.onClick.AddListener(()=>{
+                SoundController.Instance.Play("click");
+                foreach(GlobalStats.callToPopUp tCall in  ccolor) {
+                    tCall.ssI.SetSP(false);
+                }
+                dCall.ssI.SetSP(true);
+                liquidHandler.Instance.SetColorSpawner(dCall.color);
+            });
+            a.ssI.SetSP(false);
+        }
+        ccolor[0].ssI.SetSP(true);
+    }
+
     void Update () {
     }
 }

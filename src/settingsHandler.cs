@@ -36,6 +36,8 @@ using UnityEngine.UI;
 
 		GlobalStats.GlobalObserver.observ.InitializeCallWall(wallrect);
 
+		GlobalStats.GlobalObserver.observ.InitializeCallColor(colorRect);
+
 
 		// Every selector starts deselected, then the water one is selected.
 		// SetSelectedStatus(true) writes ActualTypeGame, so the menu starts in water mode.
