@@ -54,4 +54,51 @@ public class JobTests
 		Assert.Equal(typeGame.sand, settingsHandler.Instance.ActualTypeGame);
 		Assert.Equal(settingsHandler.Instance.typeSelectorsList[1].selected, Shown("sand"));
 	}
+
+	[Fact]
+	public void WaterFollowsTheFingerWhileItIsDown()
+	{
+		Assert.Contains("| particles 1 blue:1 |", Run("down 100 100"));
+		Assert.Contains("| particles 3 blue:3 |", Run("move 200 150", "frames 1"));
+		Assert.Equal(new Vector3(200, 150), liquidHandler.Instance.Spawner.transform.position);
+		Assert.Contains("| particles 3 blue:3 |", Run("up", "frames 3"));
+	}
+
+	[Fact]
+	public void SandIsDrawnWithTheSandSpawner()
+	{
+		Run("tap settings", "tap WaterOrSaandType", "tap sand");
+		Assert.Contains("| particles 2 blue:2 |", Run("down 100 100", "move 300 50"));
+		Assert.Equal(new Vector3(300, 50), liquidHandler.Instance.spawnerSand.transform.position);
+		Assert.NotEqual(new Vector3(300, 50), liquidHandler.Instance.Spawner.transform.position);
+	}
+
+	[Fact]
+	public void ColourCellColoursWhatIsDrawnNext()
+	{
+		Run("tap settings", "tap selectColorPP", "tap selectColorPP2");
+		Assert.Equal(new[] { false, false, true }, settingsHandler.Instance.colorRect.children.Select(c => c.GetComponent<setSelectedImage>().img.sprite == c.GetComponent<setSelectedImage>().selected));
+		Assert.Contains("| particles 2 red:2 |", Run("down 100 100", "frames 1"));
+	}
+
+	[Fact]
+	public void WallCellDrawsALineAndDotsInItsWall()
+	{
+		Run("tap settings", "tap SelectWallPP", "tap SelectWallPP1");
+		Assert.Contains("| lines [wall1 100,300] | dots 1 wall1 |", Run("down 100 300"));
+		Assert.Contains("| dots 1 wall1 |", Run("move 110 300")); // closer than minDistance
+		Assert.Contains("| lines [wall1 100,300 110,300 200,300] | dots 2 wall1 |", Run("frames 1", "move 200 300", "frames 1"));
+		Assert.Contains("| lines [wall1 100,300 110,300 200,300] |", Run("up", "frames 4"));
+	}
+
+	[Fact]
+	public void LockedWallOpensThePopupUntilTheAdIsWatched()
+	{
+		Run("tap settings", "tap SelectWallPP");
+		Assert.StartsWith("mode wall 0 | panels main,wall | particles 0 | lines  | dots 0 | gravity 0,-9 | tilt off | popup open", Run("tap SelectWallPP2"));
+		Assert.EndsWith("popup closed", Run("tap closeButton"));
+		Assert.StartsWith("mode wall 0 |", Run("tap SelectWallPP2", "tap adButton"));
+		Assert.Contains("ad: rewardedVideo", log.ToString());
+		Assert.StartsWith("mode wall 2 |", Run("tap SelectWallPP2"));
+	}
 }
