@@ -101,4 +101,37 @@ public class JobTests
 		Assert.Contains("ad: rewardedVideo", log.ToString());
 		Assert.StartsWith("mode wall 2 |", Run("tap SelectWallPP2"));
 	}
+
+	[Fact]
+	public void EraserRemovesWhatIsUnderIt()
+	{
+		Run("down 150 500", "up", "down 300 300", "up");
+		Run("tap settings", "tap SelectWallPP", "down 50 500", "move 150 500", "frames 1", "move 250 500", "frames 1", "up");
+		Run("tap settings", "tap deletePointPP");
+		Assert.Contains("| particles 1 blue:1 | lines [wall0 50,500] [wall0 250,500] | dots 2 wall0 |", Run("down 150 500"));
+		Assert.Equal(new Vector3(150, 500), liquidHandler.Instance.DeleteObject.transform.position);
+		Assert.Contains("| particles 1 blue:1 |", Run("up", "move 300 300", "frames 1"));
+		Assert.Equal(new Vector3(2000, 2000), liquidHandler.Instance.DeleteObject.transform.position);
+	}
+
+	[Fact]
+	public void ClearAllRemovesEverything()
+	{
+		Run("tap settings", "tap SelectWallPP", "down 50 500", "move 150 500", "up", "down 100 100", "up");
+		Run("tap settings", "tap deletePointPP", "down 50 500", "up", "tap settings");
+		Assert.Contains("| particles 0 | lines  | dots 0 |", Run("tap clearAllPP"));
+		Assert.Empty(liquidHandler.Instance.objList);
+		Assert.Contains("sound: clear", log.ToString());
+	}
+
+	[Fact]
+	public void GravityFollowsTheTiltInTiltMode()
+	{
+		Run("tap settings", "tap accelerationPP");
+		Assert.Equal(GameObject.Find("accelerationPP").GetComponent<setSelectedImage>().selected, Shown("accelerationPP"));
+		Assert.Contains("| gravity 3,-9 | tilt on |", Run("tilt 0.3 -0.9"));
+		Assert.Contains("| gravity 3,-9 | tilt on |", Run("tilt 0 -1"));
+		Assert.Contains("| gravity 0,-9 | tilt off |", Run("tap accelerationPP"));
+		Assert.Equal(GameObject.Find("accelerationPP").GetComponent<setSelectedImage>().statical, Shown("accelerationPP"));
+	}
 }
