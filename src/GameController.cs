@@ -100,7 +100,9 @@ public class GameController : MonoBehaviour {
     }
 
     bool PermisionRequestSaveGaslery(bool isSave) {
-        return false;
+        if (!UnityEngine.Android.Permission.HasUserAuthorizedPermission(UnityEngine.Android.Permission.ExternalStorageWrite))
+            UnityEngine.Android.Permission.RequestUserPermission(UnityEngine.Android.Permission.ExternalStorageWrite);
+        return UnityEngine.Android.Permission.HasUserAuthorizedPermission(UnityEngine.Android.Permission.ExternalStorageWrite);
     }
 
     /// <summary>

@@ -134,4 +134,27 @@ public class JobTests
 		Assert.Contains("| gravity 0,-9 | tilt off |", Run("tap accelerationPP"));
 		Assert.Equal(GameObject.Find("accelerationPP").GetComponent<setSelectedImage>().statical, Shown("accelerationPP"));
 	}
+
+	[Fact]
+	public void ShareHandsTheTextAndAPictureToTheShareSheet()
+	{
+		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+		Run("tap share");
+		Assert.False(GameController.Instance.hidenObject.Any(g => g.activeSelf));
+		Run("frames 4");
+		Assert.True(GameController.Instance.hidenObject.All(g => g.activeSelf));
+		Assert.Contains("share: Look what I drew in Water and Sand", log.ToString());
+		var png = BigGustave.Png.Open(Directory.GetFiles(Application.persistentDataPath, "img_*.png").Single());
+		Assert.Equal((480, 800), (png.Width, png.Height));
+	}
+
+	[Fact]
+	public void SaveWritesThePictureToTheGallery()
+	{
+		Run("tap save", "frames 4");
+		string path = log.ToString().Split('\n').Single(l => l.StartsWith("error: ")).Substring(7).Trim();
+		Assert.StartsWith(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyPictures, Environment.SpecialFolderOption.DoNotVerify), "Water and Sand", "draw "), path);
+		Assert.Equal(800, BigGustave.Png.Open(path).Height);
+		File.Delete(path);
+	}
 }
