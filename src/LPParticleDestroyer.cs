@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The eraser: while on, removes in every frame the particles inside its box, the stretches of
-/// wall lines and the wall dots within half its box's width.
+/// The eraser: while on, removes in every frame the particles and the wall dots inside its box,
+/// and the stretches of wall lines within half its box's width.
 /// </summary>
 public class LPParticleDestroyer : MonoBehaviour
 {
@@ -32,8 +32,7 @@ public class LPParticleDestroyer : MonoBehaviour
 		}
 		foreach (barPoint dot in FindObjectsOfType<barPoint>())
 		{
-			Vector3 p = dot.transform.position;
-			if (p.x > center.x - reach && p.x < center.x + reach && p.y > center.y - reach && p.y < center.y + reach)
+			if (box.Contains(dot.transform.position))
 			{
 				dot.GetComponent<LPBody>().Delete();
 			}
