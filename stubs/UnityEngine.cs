@@ -130,6 +130,7 @@ namespace UnityEngine
 			foreach (Component c in components.ToList()) c.Kill();
 			foreach (Transform child in transform.children.ToList()) child.gameObject.Kill();
 			transform.parent = null;
+			EngineLoop.all.Remove(this);
 			base.Kill();
 		}
 	}
@@ -267,7 +268,6 @@ namespace UnityEngine
 		public static void Unload()
 		{
 			foreach (GameObject g in all.ToList()) g.Kill();
-			all.Clear();
 			pending.Clear();
 			loaded = false;
 			Time.time = 0;
