@@ -59,6 +59,7 @@ public class GameController : MonoBehaviour {
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
 
+        Destroy(savedtexture);
         savedtexture = new Texture2D(Screen.width, Screen.height);
         yield return new WaitForEndOfFrame();
 

@@ -115,8 +115,10 @@ public typeGame actualType = typeGame.water  ;
 	void Start ()
 	{
 		SetTypeInGame(typeGame.water);
-		// Subscribed in Start but removed in OnDisable. Start runs only once, so re-enabling this
-		// component does not subscribe again.
+	}
+
+	private void OnEnable()
+	{
 		GlobalStats.GlobalObserver.SetGameMode += GameModeDetected;
 	}
 

@@ -84,11 +84,17 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 		public bool activeInHierarchy => activeSelf && (transform.parent == null ? !isPrefab : transform.parent.gameObject.activeInHierarchy);
 
+		// Behaviours that change state get OnDisable or OnEnable; ones not yet awake get Awake first.
 		public void SetActive(bool value)
 		{
+			List<GameObject> was = Tree().Where(g => g.activeInHierarchy).ToList();
 			activeSelf = value;
+			List<GameObject> now = Tree().Where(g => g.activeInHierarchy).ToList();
+			foreach (MonoBehaviour b in was.Except(now).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.awake)) b.Send("OnDisable");
+			foreach (MonoBehaviour b in now.Except(was).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.awake)) b.Send("OnEnable");
 			EngineLoop.Wake();
 		}
+		IEnumerable<GameObject> Tree() => transform.children.SelectMany(c => c.gameObject.Tree()).Prepend(this);
 
 		public T GetComponent<T>() where T : class => components.OfType<T>().FirstOrDefault();
 		public T GetComponentInChildren<T>() where T : class =>
@@ -238,6 +244,7 @@ namespace UnityEngine
 			{
 				b.awake = true;
 				b.Send("Awake");
+				b.Send("OnEnable");
 			}
 		}
 
@@ -259,7 +266,7 @@ namespace UnityEngine
 				}
 				foreach (MonoBehaviour b in Behaviours().Where(b => !b.destroyed)) b.Send(message);
 			}
-			foreach (Object o in pending.ToList()) o.Kill();
+			foreach (Object o in pending.ToList()) o?.Kill();
 			pending.Clear();
 			foreach (MonoBehaviour b in Behaviours()) b.EndOfFrame();
 		}

@@ -107,6 +107,8 @@ public class JobTests
 	{
 		Run("down 150 500", "up", "down 300 300", "up");
 		Run("tap settings", "tap SelectWallPP", "down 50 500", "move 150 500", "frames 1", "move 250 500", "frames 1", "up");
+		liquidHandler.Instance.gameObject.SetActive(false);
+		liquidHandler.Instance.gameObject.SetActive(true); // the popup's events reach it again
 		Run("tap settings", "tap deletePointPP");
 		Assert.Contains("| particles 1 blue:1 | lines [wall0 50,500] [wall0 250,500] | dots 2 wall0 |", Run("down 150 500"));
 		Assert.Equal(new Vector3(150, 500), liquidHandler.Instance.DeleteObject.transform.position);
