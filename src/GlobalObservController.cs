@@ -47,7 +47,6 @@ public class GlobalObservController : MonoBehaviour {
         foreach(GlobalStats.ClassDePopUpInitializer deClass in ClassCallsList){
             GameObject go = cinf.FirstOrDefault(t=>t.thisInformationType == deClass.thisType).gameObject;
             deClass.Initialize(go);
-            GlobalStats.ClassDePopUpInitializer cdp = deClass;
 
             // Only one entry is selected at a time: all are cleared before the clicked one is set,
             // then the game mode changes.
@@ -56,8 +55,8 @@ public class GlobalObservController : MonoBehaviour {
                 foreach(GlobalStats.ClassDePopUpInitializer cSelected in  ClassCallsList) {
                     cSelected.SetSelectedImage(false);
                 }
-                cdp.SetSelectedImage(true);
-                GlobalStats.GlobalObserver.OnSetGameMode(cdp.thisType);
+                deClass.SetSelectedImage(true);
+                GlobalStats.GlobalObserver.OnSetGameMode(deClass.thisType);
             });
             deClass.SetSelectedImage(false);
         }
@@ -80,11 +79,10 @@ public class GlobalObservController : MonoBehaviour {
 
     public void InitializeCallWall(RectTransform mainTransform){
         List<GlobalStats.callToPopUp> cwall = ClassCallsList.FirstOrDefault(t=>t.thisType == GlobalStats.classificationEventsPopUp.SelectWallPP).callsList;
-        foreach(GlobalStats.callToPopUp a in cwall){
+        foreach(GlobalStats.callToPopUp dCall in cwall){
             // Creates one prefab instance per wall entry, parented under mainTransform.
-            a.Initialize(GameObject.Instantiate(callWallPrefab, (Transform) mainTransform), GlobalStats.classificationEventsPopUp.SelectWallPP);
-            GlobalStats.callToPopUp dCall=a;
-            a.ActualBtn.onClick.AddListener(()=>{
+            dCall.Initialize(GameObject.Instantiate(callWallPrefab, mainTransform), GlobalStats.classificationEventsPopUp.SelectWallPP);
+            dCall.ActualBtn.onClick.AddListener(()=>{
                 SoundController.Instance.Play("click");
                 // Locked walls open the unlock popup and change nothing else.
                 if(dCall.isLock){
@@ -109,11 +107,10 @@ public class GlobalObservController : MonoBehaviour {
 
     public void InitializeCallColor(RectTransform mainTransform){
         List<GlobalStats.callToPopUp> ccolor = ClassCallsList.FirstOrDefault(t=>t.thisType == GlobalStats.classificationEventsPopUp.selectColorPP).callsList;
-        foreach(GlobalStats.callToPopUp a in ccolor){
+        foreach(GlobalStats.callToPopUp dCall in ccolor){
             // One prefab instance per colour entry; a tap marks it alone and colours what is drawn next.
-            a.Initialize(GameObject.Instantiate(callColorPrefab, (Transform) mainTransform), GlobalStats.classificationEventsPopUp.selectColorPP);
-            GlobalStats.callToPopUp dCall=a;
-            a.ActualBtn.onClick.AddListener(()=>{
+            dCall.Initialize(GameObject.Instantiate(callColorPrefab, mainTransform), GlobalStats.classificationEventsPopUp.selectColorPP);
+            dCall.ActualBtn.onClick.AddListener(()=>{
                 SoundController.Instance.Play("click");
                 foreach(GlobalStats.callToPopUp tCall in  ccolor) {
                     tCall.ssI.SetSP(false);
@@ -121,7 +118,7 @@ public class GlobalObservController : MonoBehaviour {
                 dCall.ssI.SetSP(true);
                 liquidHandler.Instance.SetColorSpawner(dCall.color);
             });
-            a.ssI.SetSP(false);
+            dCall.ssI.SetSP(false);
         }
         ccolor[0].ssI.SetSP(true);
     }

@@ -41,26 +41,24 @@ using UnityEngine.UI;
 
 		// Every selector starts deselected, then the water one is selected.
 		// SetSelectedStatus(true) writes ActualTypeGame, so the menu starts in water mode.
-		foreach (var VARIABLE in typeSelectorsList)
+		foreach (var selector in typeSelectorsList)
 		{
-			VARIABLE.Initialize();
-			VARIABLE.SetSelectedStatus(false);
-			if (VARIABLE.thisType == typeGame.water)
+			selector.Initialize();
+			selector.SetSelectedStatus(false);
+			if (selector.thisType == typeGame.water)
 			{
-				VARIABLE.SetSelectedStatus(true);
+				selector.SetSelectedStatus(true);
 			}
-			// Local copy captured by the listener so each button acts on its own selector.
-			typerHandler VARIABLE1 = VARIABLE;
-			VARIABLE.thisButton.onClick.AddListener(() =>
+			selector.thisButton.onClick.AddListener(() =>
 			{
 				SoundController.Instance.Play("click");
-				foreach (var VARIABLE2 in typeSelectorsList)
+				foreach (var other in typeSelectorsList)
 				{
-					VARIABLE2.SetSelectedStatus(false);
+					other.SetSelectedStatus(false);
 				}
-				VARIABLE1.SetSelectedStatus(true);
+				selector.SetSelectedStatus(true);
 				// Passes no numeric, so LiquidNumeric becomes 0 for sand, water and wall.
-				liquidHandler.Instance.SetTypeInGame(VARIABLE1.thisType);
+				liquidHandler.Instance.SetTypeInGame(selector.thisType);
 			});
 		}
 
