@@ -75,14 +75,14 @@ public class LineRenderHandler : MonoBehaviour
         lr.GetPositions(points);
         var groups = new List<pointerToGradient>();
         int groupIndex = 0;
-        bool GOevenNeedThis = false;
+        bool anyErased = false;
         for (int i = 0; i < points.Length; i++)
         {
             // The erase area is a square of side 2 × radius with open bounds; with radius 1 at
             // (0,0), the point (0.9, 0.9) is erased.
             if (points[i].x > WorldPointX - radiusCircle && points[i].x < WorldPointX + radiusCircle && points[i].y > WorldPointY - radiusCircle && points[i].y < WorldPointY + radiusCircle)
             {
-                GOevenNeedThis = true;
+                anyErased = true;
                 // Advances only once per erased run, and only after a group exists, so kept, kept,
                 // erased, erased, kept gives groups [0,1] and [4].
                 if (groups.Count > groupIndex)
@@ -109,7 +109,7 @@ public class LineRenderHandler : MonoBehaviour
 
         }
         // If nothing was erased, the line stays as it is.
-        if (!GOevenNeedThis || isDestroyed)
+        if (!anyErased || isDestroyed)
             return;
 
         foreach (var g in groups)
@@ -121,11 +121,11 @@ public class LineRenderHandler : MonoBehaviour
             // this line below.
             newLineCLone.GetComponent<LineRenderHandler>().Initialized(GetComponent<LineRenderer>().material, false);
 
-            LineRenderer newLrawe = newLineCLone.GetComponent<LineRenderer>();
-            newLrawe.positionCount = g.points.Count; newLrawe.GetComponent<UnityEngine.Rendering.SortingGroup>().sortingOrder = GetComponent<UnityEngine.Rendering.SortingGroup>().sortingOrder;
+            LineRenderer newLineRenderer = newLineCLone.GetComponent<LineRenderer>();
+            newLineRenderer.positionCount = g.points.Count; newLineRenderer.GetComponent<UnityEngine.Rendering.SortingGroup>().sortingOrder = GetComponent<UnityEngine.Rendering.SortingGroup>().sortingOrder;
             for (int i = 0; i < g.points.Count; i++)
             {
-                newLrawe.SetPosition(i, g.points[i]);
+                newLineRenderer.SetPosition(i, g.points[i]);
             }
 
 

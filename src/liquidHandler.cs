@@ -149,9 +149,9 @@ public typeGame actualType = typeGame.water  ;
 					LPAPIParticleSystems.DestroyParticlesInShape(ps.GetPtr(), lpFBox.GetShape());
 				}
 				GameController.Instance.sortingNumeric = 0;
-				foreach (LineRenderHandler key in FindObjectsOfType<LineRenderHandler>())
+				foreach (LineRenderHandler line in FindObjectsOfType<LineRenderHandler>())
 				{
-					Destroy(key.gameObject);
+					Destroy(line.gameObject);
 				}
 
 				// Entries already destroyed compare equal to null and are skipped. The list is

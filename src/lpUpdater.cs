@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class lpUpdater : MonoBehaviour {
 
-	LPFixtureBox crc;
+	LPFixtureBox box;
 
 	LPBody bd;
 
@@ -11,7 +11,7 @@ public class lpUpdater : MonoBehaviour {
 	{
 		bd = GetComponent<LPBody>( );
 		// Caches the body and box fixture from the same GameObject.
-		crc = GetComponent<LPFixtureBox>();
+		box = GetComponent<LPFixtureBox>();
 	}
 	
 	void FixedUpdate ()

@@ -48,9 +48,9 @@ public class popupInGame : MonoBehaviour
 	/// <summary>
 	/// Stores which call the ad button passes on, then shows the popup.
 	/// </summary>
-	public void Init(callToPopUp name)
+	public void Init(callToPopUp call)
 	{
-		tempName = name;
+		tempName = call;
 		StatObj.SetActive(true);
 	}
 	// Update is called once per frame
