@@ -67,10 +67,6 @@ public class GameController : MonoBehaviour {
         // Apply uploads the pixels.
         savedtexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         savedtexture.Apply();
-        if (isSave)
-        {
-            byte[] bytes = savedtexture.EncodeToPNG();
-        }
         yield return new WaitForEndOfFrame();
         // Shows the objects again only after the capture is finished.
         foreach(GameObject go in hidenObject.Where(go => go != null))
@@ -87,7 +83,7 @@ public class GameController : MonoBehaviour {
         // Time.time 2.5 gives "img_2500". Removing the dot keeps fractional milliseconds as
         // digits.
         string filename = "img_" + (Time.time * 1000f).ToString().Replace(".", string.Empty);
-        string text = Localization.inst.GetString("share") + string.Empty + Localization.inst.GetString("appName") + url;
+        string text = Localization.inst.GetString("share") + Localization.inst.GetString("appName") + url;
         
         Share.Instance.OnShareTextWithImage(text, savedtexture, filename);
     }

@@ -91,7 +91,7 @@ public typeGame actualType = typeGame.water  ;
 				actualTypeEvent = GlobalStats.classificationEventsPopUp.deletePointPP;
 				break;
 			default:
-				throw new ArgumentOutOfRangeException("inType", inType, null);
+				throw new ArgumentOutOfRangeException(nameof(inType), inType, null);
 		}
 
 
@@ -181,7 +181,7 @@ public typeGame actualType = typeGame.water  ;
 				settingsHandler.Instance.openMenu(menuTypes.wall);
 				break;
 			default:
-				throw new ArgumentOutOfRangeException("value", value, null);
+				throw new ArgumentOutOfRangeException(nameof(value), value, null);
 		}
 	}
 

@@ -136,7 +136,7 @@ using UnityEngine.UI;
 				}
 				break;
 			default:
-				throw new ArgumentOutOfRangeException("entererMenuType", entererMenuType, null);
+				throw new ArgumentOutOfRangeException(nameof(entererMenuType), entererMenuType, null);
 		}
 	}
 
