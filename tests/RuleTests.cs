@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Rules that the jobs rest on.
+/// Rules that the game's features rest on.
 /// </summary>
 public class RuleTests
 {

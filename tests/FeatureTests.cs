@@ -7,15 +7,15 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of ../shared/SCOPE.md, each on a fresh start of the scene the example builds,
+/// One test a feature of the game, each on a fresh start of the scene the example builds,
 /// driven by the commands a player types.
 /// </summary>
-public class JobTests
+public class FeatureTests
 {
 	readonly StringWriter log = new StringWriter();
 	readonly Host host;
 
-	public JobTests()
+	public FeatureTests()
 	{
 		Console.SetOut(log);
 		host = new Host();
