@@ -195,7 +195,7 @@ namespace UnityEngine
 		internal void EndOfFrame()
 		{
 			foreach (IEnumerator r in routines.ToList())
-				if (!destroyed && routines.Contains(r) && !Call(() => r.MoveNext()))
+				if (routines.Contains(r) && !Call(() => r.MoveNext()))
 					routines.Remove(r);
 		}
 
@@ -234,7 +234,7 @@ namespace UnityEngine
 		static bool loaded;
 
 		internal static IEnumerable<GameObject> Live() => all.Where(g => !g.destroyed && g.activeInHierarchy).ToList();
-		static IEnumerable<MonoBehaviour> Behaviours() => Live().SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.awake).ToList();
+		static IEnumerable<MonoBehaviour> Behaviours() => Live().SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.awake && !b.destroyed).ToList();
 
 		/// <summary>Awake for each behaviour of an active object that has not had it yet.</summary>
 		internal static void Wake()
@@ -264,7 +264,7 @@ namespace UnityEngine
 					b.started = true;
 					b.Send("Start");
 				}
-				foreach (MonoBehaviour b in Behaviours().Where(b => !b.destroyed)) b.Send(message);
+				foreach (MonoBehaviour b in Behaviours()) b.Send(message);
 			}
 			foreach (Object o in pending.ToList()) o?.Kill();
 			pending.Clear();
